@@ -920,7 +920,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
             }
 
             // The value is stored with the invariant culture, so it always uses a dot as the
-            // decimal separator. CompareTaskSampleTime relies on this to compare text.
+            // decimal separator. CompareTaskSampleTime parses it back with the same culture.
             rteExpectedTickDuration.ValueString = sampleTime.ToString(CultureInfo.InvariantCulture);
         }
 
@@ -960,10 +960,15 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                     var param = subContainer.ParameterValues.Elements.FirstOrDefault(p => p.DefinitionReference.EndsWith("RteExpectedTickDuration", StringComparison.InvariantCulture));
                     if (param != null)
                     {
-                        // The result is an ordinal-style string comparison, not a numeric one, and
-                        // only its sign is meaningful. "10" sorts before "5", so a sample time of
-                        // 10 against a stored "5" returns a negative value. Equal values written
-                        // the same way return 0.
+                        // Numeric comparison, so a sample time of 10 against a stored "5" is
+                        // larger. Only a stored text that does not parse is compared as a string,
+                        // and then only the sign of the result is meaningful.
+                        double assignedSampleTime;
+                        if (double.TryParse(param.ValueString, NumberStyles.Float, CultureInfo.InvariantCulture, out assignedSampleTime))
+                        {
+                            return sampleTime.CompareTo(assignedSampleTime);
+                        }
+
                         return string.Compare(sampleTime.ToString(CultureInfo.InvariantCulture), param.ValueString, StringComparison.InvariantCulture);
                     }
                 }

@@ -54,18 +54,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to [MODULE-DEF-FILE-START]
-        ///DynamicPart : DynamicPartStruct
-        ///[/MODULE-DEF-FILE-START]
-        ///
-        ///[PARAM-DEF-FILE-START]
-        ///
-        ///
-        ///DynamicPartStruct : STRUCT
-        ///   DYNAMIC-PARTS : BOOLEAN
-        ///[/PARAM-DEF-FILE-START]
-        ///
-        ///.
+        ///   Looks up a localized string similar to /torneTec/SchM.
         /// </summary>
         internal static string DefaultSchMParameterDefinition {
             get {
