@@ -87,7 +87,7 @@ namespace BSWPluginBase.Tests
         {
             var sub = NewLibraryFolder(out var library);
             var calibration = sub.CalPrmInterfaces.Add("Cal");
-            var modeSwitch = sub.ModeSwitchInterfaces.Add("Mode");
+            sub.ModeSwitchInterfaces.Add("Mode");
 
             var found = AutomationHelper.GetInterfaceTypeFromLibrary(library, new[] { "/Lib/Missing/Mode", "/Lib/Sub/Cal", "/Lib/Sub/Mode" });
 
@@ -95,7 +95,6 @@ namespace BSWPluginBase.Tests
             Assert.Equal(typeof(ICalPrmInterfaceValue), found.Type);
             Assert.Null(AutomationHelper.GetInterfaceTypeFromLibrary(library, new[] { "/Other/Sub/Mode", "/Lib/Sub/None" }));
             Assert.Null(AutomationHelper.GetInterfaceTypeFromLibrary(library, new string[0]));
-            Assert.NotNull(modeSwitch);
         }
 
         [Fact]

@@ -128,8 +128,7 @@ namespace torneTec.SystemDesk.Components.AutomationFacade
         }
 
         /// <summary>Adds the element and returns it.</summary>
-        protected TElement Append<TElement>(TElement element)
-            where TElement : T
+        protected T Append(T element)
         {
             elements.Add(element);
             return element;
