@@ -27,7 +27,7 @@ namespace BSWPluginBase.Tests
 
         private static string Read(MemoryStream stream)
         {
-            return System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF');
+            return System.Text.Encoding.UTF8.GetString(stream.ToArray());
         }
 
         #region Job 8: module configuration
