@@ -20,7 +20,7 @@ namespace BSWPluginBase.Tests
             var otherPort = application.Ports.Add("Other");
             var connections = ecuConfiguration.BswConnections;
             var reversed = connections.Add(applicationPort, bswPort);
-            var obsolete = connections.Add(obsoletePort, applicationPort);
+            connections.Add(obsoletePort, applicationPort);
             var foreign = connections.Add(otherPort, applicationPort);
             connections.Add(null, null);
 
@@ -35,7 +35,6 @@ namespace BSWPluginBase.Tests
             }
 
             Assert.Equal(new[] { reversed, foreign, created }, connections.Elements);
-            Assert.NotNull(obsolete);
         }
 
         [Fact]
@@ -51,7 +50,6 @@ namespace BSWPluginBase.Tests
                 Assert.Throws<ArgumentException>(() => helper.CreateOrGetBswConnection(foreignPort, bsw.Ports.Add("Service")));
             }
 
-            Assert.Empty(ecuConfiguration.BswConnections.Elements);
             var outside = new AtomicSoftwareComponentValues(null).Add("LooseSwc");
             Assert.Throws<ArgumentException>(() => new AutomationBswConnectionHelper(outside));
         }

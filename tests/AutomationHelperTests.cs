@@ -327,6 +327,15 @@ namespace BSWPluginBase.Tests
             var rte = Assert.Single(ecuConfiguration.ModuleConfigurations.Elements, m => m.DefinitionReference == "/torneTec/Rte");
             var activation = Assert.Single(Assert.Single(rte.SubContainers.Elements).SubContainers.Elements);
             Assert.Equal("0.01", Assert.Single(activation.ParameterValues.Elements).ValueString);
+
+            // An activation prepared under a task's name, with no task target yet, is taken over.
+            var task100ms = AutomationHelper.MapMainFunctionToTask(NewMainFunction(ecuConfiguration, "Dcm"), "Task100ms", ecuConfiguration);
+            var osInteraction = rte.SubContainers.Elements.Single();
+            var prepared = osInteraction.SubContainers.Add("Task100ms", "RteUsedOsActivation");
+            prepared.ReferenceValues.Add("RteActivationOsTaskRef");
+            AutomationHelper.SetTaskSampleTime(task100ms, 0.1);
+            Assert.Equal(0, AutomationHelper.CompareTaskSampleTime(task100ms, 0.1));
+            Assert.Equal(new[] { activation, prepared }, osInteraction.SubContainers.Elements);
         }
 
         [Fact]

@@ -953,8 +953,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
             foreach (var subContainer in osInteraction.SubContainers.Elements.Where(c => c.DefinitionReference.EndsWith("RteUsedOsActivation", StringComparison.InvariantCulture)))
             {
                 var refValue = subContainer.ReferenceValues.Elements.FirstOrDefault(r => r.DefinitionReference.EndsWith("RteActivationOsTaskRef", StringComparison.InvariantCulture));
-                // The task is matched by reference only, while SetTaskSampleTime matches by UUID
-                // and then by name. A container created by name may therefore not be found here.
+                // The task is matched by reference only. SetTaskSampleTime links every activation
+                // it uses to the task, including one it takes over by name.
                 if (refValue != null && refValue.Target == osTask)
                 {
                     var param = subContainer.ParameterValues.Elements.FirstOrDefault(p => p.DefinitionReference.EndsWith("RteExpectedTickDuration", StringComparison.InvariantCulture));
@@ -1061,6 +1061,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                 var refValue = subContainerByName.ReferenceValues.Elements.FirstOrDefault(r => r.DefinitionReference.EndsWith("RteActivationOsTaskRef", StringComparison.InvariantCulture));
                 if (refValue != null && refValue.Target == null)
                 {
+                    refValue.ReferenceType = ReferenceType.REFERENCEVALUE_REFERENCE;
+                    refValue.Target = osTask;
                     return subContainerByName;
                 }
             }
