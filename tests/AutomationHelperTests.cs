@@ -325,12 +325,12 @@ namespace BSWPluginBase.Tests
             Assert.Equal(0, AutomationHelper.CompareTaskSampleTime(task, 0.01));
 
             var rte = Assert.Single(ecuConfiguration.ModuleConfigurations.Elements, m => m.DefinitionReference == "/torneTec/Rte");
-            var activation = Assert.Single(Assert.Single(rte.SubContainers.Elements).SubContainers.Elements);
+            var osInteraction = Assert.Single(rte.SubContainers.Elements);
+            var activation = Assert.Single(osInteraction.SubContainers.Elements);
             Assert.Equal("0.01", Assert.Single(activation.ParameterValues.Elements).ValueString);
 
             // An activation prepared under a task's name, with no task target yet, is taken over.
             var task100ms = AutomationHelper.MapMainFunctionToTask(NewMainFunction(ecuConfiguration, "Dcm"), "Task100ms", ecuConfiguration);
-            var osInteraction = rte.SubContainers.Elements.Single();
             var prepared = osInteraction.SubContainers.Add("Task100ms", "RteUsedOsActivation");
             prepared.ReferenceValues.Add("RteActivationOsTaskRef");
             AutomationHelper.SetTaskSampleTime(task100ms, 0.1);
