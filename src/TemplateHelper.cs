@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using System.Collections.Generic;
 using Antlr3.ST;
 using Antlr3.ST.Language;
@@ -35,8 +36,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
 
             if (outputStream == null)
             {
-                // handle output files with .st or .stg extension
-                this.outputFileName = templateFileName.Replace(".stg", "").Replace(".st", "");
+                // the output file is the template file without its extension, such as .st or .stg
+                this.outputFileName = Path.ChangeExtension(templateFileName, null);
             }
 
             this.moduleName = moduleName;
@@ -47,7 +48,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
 
         /// <summary>
         /// This overload always writes to a file; an empty output name falls back to the template
-        /// path with its extensions removed.
+        /// path with its extension removed.
         /// </summary>
         public TemplateHelper(string templateFileName, string outputFileName, string moduleName, IModule module)
         {
@@ -56,8 +57,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
 
             if (string.IsNullOrEmpty(outputFileName))
             {
-                // handle output files with .st or .stg extension
-                this.outputFileName = templateFileName.Replace(".stg", "").Replace(".st", "");
+                // the output file is the template file without its extension, such as .st or .stg
+                this.outputFileName = Path.ChangeExtension(templateFileName, null);
             }
 
             this.moduleName = moduleName;
@@ -166,9 +167,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
 
         private static void WriteTemplate(StringTemplate template, Stream outputStream)
         {
-            // Disposing the writer also closes the caller's stream, so it cannot be reused
-            // afterwards.
-            using (StreamWriter writer = new StreamWriter(outputStream))
+            // The caller's stream stays open, so it can be reused afterwards.
+            using (StreamWriter writer = new StreamWriter(outputStream, new UTF8Encoding(false, true), 1024, true))
             {
                 writer.Write(template.ToString());
             }

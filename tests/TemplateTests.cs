@@ -50,7 +50,15 @@ namespace BSWPluginBase.Tests
             groupHelper.ProcessTemplateGroup("main");
 
             Assert.Null(groupHelper.OutputFileName);
-            Assert.Equal("Com 4.2", Read(stream));
+            stream.WriteByte((byte)'!');
+            Assert.Equal("Com 4.2!", Read(stream));
+
+            // Only the template's own extension is dropped, and the template is not overwritten.
+            string plainTemplate = WriteTemplate("Com_Cfg.stack.h.tmpl", "$Com.Name$");
+            var plainHelper = new TemplateAutomationHelper(plainTemplate, com);
+            plainHelper.ProcessTemplate();
+            Assert.Equal(Path.Combine(directory, "Com_Cfg.stack.h"), plainHelper.OutputFileName);
+            Assert.Equal("$Com.Name$", File.ReadAllText(plainTemplate));
         }
 
         [Fact]
@@ -97,7 +105,8 @@ namespace BSWPluginBase.Tests
             groupHelper.AddAttribute("Version", 3);
             groupHelper.ProcessTemplateGroup("main");
 
-            Assert.Equal("Com 3", Read(stream));
+            stream.WriteByte((byte)'!');
+            Assert.Equal("Com 3!", Read(stream));
 
             string output = Path.Combine(directory, "out.txt");
             new TemplateHelper(WriteTemplate("Any.st", "$Com.Name$"), output, "Com", module).ProcessTemplate();

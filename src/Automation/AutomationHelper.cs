@@ -444,10 +444,13 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
             {
                 // With no module configuration given, the method connects to the running tool,
                 // switches on batch mode and takes the current selection. If the connection fails,
-                // GetAutomationConnection returns null and setting BatchMode throws.
+                // GetAutomationConnection returns null and every field stays null.
                 returnObject.SystemDesk = AutomationHelper.GetAutomationConnection();
-                returnObject.SystemDesk.BatchMode = true;
-                moduleConfig = returnObject.SystemDesk.SelectedElement as IModuleConfiguration;
+                if (returnObject.SystemDesk != null)
+                {
+                    returnObject.SystemDesk.BatchMode = true;
+                    moduleConfig = returnObject.SystemDesk.SelectedElement as IModuleConfiguration;
+                }
             }
 
             if (moduleConfig != null)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using Antlr3.ST;
 using Antlr3.ST.Language;
 using torneTec.SystemDesk.Components.AutomationFacade;
@@ -63,8 +64,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
       // With a stream given, the output file name stays null and is never used.
       if (this.outputStream == null)
       {
-        // handle output files with .st or .stg extension
-        this.outputFileName = templateFileName.Replace(".stg", "").Replace(".st", "");
+        // the output file is the template file without its extension, such as .st or .stg
+        this.outputFileName = Path.ChangeExtension(templateFileName, null);
       }
 
       this.attributes = new Dictionary<string, object>();
@@ -180,9 +181,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
 
     private static void WriteTemplate(StringTemplate template, Stream outputStream)
     {
-      // Disposing the writer also closes the caller's stream, so the stream cannot be written
-      // again after processing.
-      using (StreamWriter writer = new StreamWriter(outputStream))
+      // The caller's stream stays open, so it can be read back or written again after processing.
+      using (StreamWriter writer = new StreamWriter(outputStream, new UTF8Encoding(false, true), 1024, true))
       {
         writer.Write(template.ToString());
       }
