@@ -8,7 +8,7 @@ namespace BSWPluginBase.Tests
 {
     public class AutomationHelperTests
     {
-        #region Job 1: automation objects
+        #region Automation objects
 
         [Fact]
         public void InitializeAutomationVars_FindsTheObjectsAboveAModuleConfiguration()
@@ -58,7 +58,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 2: library lookups
+        #region Library lookups
 
         private static LibraryFolder NewLibraryFolder(out IProjectLibrary library)
         {
@@ -112,7 +112,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 3: port interfaces
+        #region Port interfaces
 
         [Fact]
         public void AddInterfaceToPort_PicksTheSideAndTheChecksFindThePortsThatUseIt()
@@ -194,7 +194,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 4: component, behaviour, implementation, runnable
+        #region Component, behaviour, implementation, runnable
 
         [Fact]
         public void CreateOrGetImplementation_CreatesTheModulesComponentOnce()
@@ -235,7 +235,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 5: main functions and OS tasks
+        #region Main functions and OS tasks
 
         private static IRunnableValue NewMainFunction(IEcuConfiguration ecuConfiguration, string name)
         {
@@ -309,7 +309,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 6: task sample times
+        #region Task sample times
 
         [Fact]
         public void CompareTaskSampleTime_ComparesWithTheStoredSampleTimeAsNumbers()

@@ -18,7 +18,7 @@ namespace BSWPluginBase.Tests
             return BswcHelper.CreateOrGetRunnable((InternalBehaviourEntityValue)implementation.Owner, name + "_MainFunction");
         }
 
-        #region Job 10: component, behaviour, implementation, runnable
+        #region Component, behaviour, implementation, runnable
 
         [Fact]
         public void CreateOrGetInternalBehavior_CreatesTheModulesServiceComponentOnce()
@@ -62,7 +62,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 11: library link
+        #region Library link
 
         [Fact]
         public void RestoreLibraryLink_LinksTheValueToANewTypeInTheSameFolderAndGroup()
@@ -93,7 +93,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 12: main functions, runnables and OS tasks
+        #region Main functions, runnables and OS tasks
 
         [Fact]
         public void MapMainFunctionToTask_CreatesTaskSchMAndMappingOnce()
@@ -155,7 +155,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 13: task sample times
+        #region Task sample times
 
         [Fact]
         public void CompareTaskSampleTime_ComparesWithTheStoredSampleTime()

@@ -9,7 +9,7 @@ namespace BSWPluginBase.Tests
 {
     public class SmallHelpersTests
     {
-        #region Job 14: synchronized lists
+        #region Synchronized lists
 
         [Fact]
         public void SynchronizedContainerList_KeepsOnlyTheRequestedContainers()
@@ -51,7 +51,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 15: messages
+        #region Messages
 
         [Fact]
         public void Submit_DisplaysOnlyPlainMessagesOfInteractiveRuns()
@@ -73,7 +73,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 16: message links
+        #region Message links
 
         [Fact]
         public void GenerateMessageLink_LinksEachKindOfElementByItsGuid()
@@ -94,7 +94,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 17: PDU names
+        #region PDU names
 
         [Fact]
         public void PduHelper_NamesPdusAndGivesEmptyNamesForNull()

@@ -30,7 +30,7 @@ namespace BSWPluginBase.Tests
             return System.Text.Encoding.UTF8.GetString(stream.ToArray());
         }
 
-        #region Job 8: module configuration
+        #region Module configuration
 
         [Fact]
         public void TemplateAutomationHelper_RendersTheModuleConfiguration()
@@ -89,7 +89,7 @@ namespace BSWPluginBase.Tests
 
         #endregion
 
-        #region Job 9: module
+        #region Module
 
         [Fact]
         public void TemplateHelper_RendersTheModule()
