@@ -518,16 +518,16 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
         }
 
         /// <summary>
-        /// Searches the runnables that are mapped to a <paramref name="osTAsk"/>.
+        /// Searches the runnables that are mapped to a <paramref name="osTask"/>.
         /// </summary>
         /// <param name="ecuConfiguration">The ECU configuration.</param>
-        /// <param name="osTAsk">The task needs to be identified.</param>
+        /// <param name="osTask">The task needs to be identified.</param>
         /// <returns>An enumerable that contains all runnables.</returns>
-        public static IEnumerable<RunnableValue> SearchRunnablesMappedToTask(EcuConfiguration ecuConfiguration, EcuConfigurationContainer osTAsk)
+        public static IEnumerable<RunnableValue> SearchRunnablesMappedToTask(EcuConfiguration ecuConfiguration, EcuConfigurationContainer osTask)
         {
             // A null task yields an empty sequence. Because this is an iterator, nothing runs
             // until the result is enumerated.
-            if (osTAsk != null)
+            if (osTask != null)
             {
                 var rteModule = ecuConfiguration.Modules.FirstOrDefault(
                     m => m.DefinitionReference.EndsWith("/Rte", StringComparison.InvariantCulture));
@@ -547,7 +547,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
                                 r => r.DefinitionReference.EndsWith("MappedToTaskRef", StringComparison.InvariantCulture));
                             if (taskRef != null && taskRef.ValueReference != null 
                                 && taskRef.ValueReference.TargetObject != null 
-                                && taskRef.ValueReference.TargetObject.Id == osTAsk.Id)
+                                && taskRef.ValueReference.TargetObject.Id == osTask.Id)
                             {
                                 var eventRef = runnableEntityMapping.ReferenceValues.FirstOrDefault(
                                     r => r.DefinitionReference.EndsWith("RTEEventRef", StringComparison.InvariantCulture));
@@ -578,7 +578,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
                             r => r.DefinitionReference.EndsWith("SchMMappedToTask", StringComparison.InvariantCulture));
 
                         if (schMTaskRef != null && schMTaskRef.ValueReference != null && schMTaskRef.ValueReference.TargetObject != null
-                            && schMTaskRef.ValueReference.TargetObject.Id == osTAsk.Id)
+                            && schMTaskRef.ValueReference.TargetObject.Id == osTask.Id)
                         {
                             var mainRef = schMMainFunction.ReferenceValues.FirstOrDefault(
                                 r => r.DefinitionReference.EndsWith("SchMMainFunctionRef", StringComparison.InvariantCulture));
@@ -636,14 +636,14 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
             // elsewhere.
             foreach (var mapping in rteModuleConfiguration.Container.Where(a => a.DefinitionReference.EndsWith("SwComponentInstance")))
             {
-                var swDefinitionRef = mapping.ReferenceValues.FirstOrDefault(r => r.DefinitionReference.EndsWith("ServiceComponentPrototypeRef"));
-                var swDefinitionRef2 = mapping.ReferenceValues.FirstOrDefault(r => r.DefinitionReference.EndsWith("SoftwareComponentInstanceRef"));
+                var serviceComponentRef = mapping.ReferenceValues.FirstOrDefault(r => r.DefinitionReference.EndsWith("ServiceComponentPrototypeRef"));
+                var componentInstanceRef = mapping.ReferenceValues.FirstOrDefault(r => r.DefinitionReference.EndsWith("SoftwareComponentInstanceRef"));
 
                 // Either a service component reference or a software component instance reference
                 // may identify the component. Both forms count as a match.
-                var swMatches_1 = swDefinitionRef != null && swComponent.Equals(swDefinitionRef.ValueReference.TargetPath);
-                var swMatches_2 = swDefinitionRef2 != null && swComponent.Equals(swDefinitionRef2.ValueReference.TargetPath);
-                if (swMatches_1 || swMatches_2)
+                var serviceComponentMatches = serviceComponentRef != null && swComponent.Equals(serviceComponentRef.ValueReference.TargetPath);
+                var componentInstanceMatches = componentInstanceRef != null && swComponent.Equals(componentInstanceRef.ValueReference.TargetPath);
+                if (serviceComponentMatches || componentInstanceMatches)
                 {
                     foreach (var runnableEntityMapping in mapping.SubContainers.Where(a => a.DefinitionReference.EndsWith("RunnableEntityMapping")))
                     {
@@ -725,10 +725,10 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
             // is not applied to it.
             usedOsActivation.Name = osTask.Name;
 
-            var taskRef_p = usedOsActivation.AddNewReferenceValue("RteActivationOsTaskRef");
-            taskRef_p.ReferenceType = ReferenceTypeEnum.Definition;
-            taskRef_p.ValueReference.TargetType = "CONTAINER";
-            taskRef_p.ValueReference.TargetObject = osTask;
+            var activationTaskRef = usedOsActivation.AddNewReferenceValue("RteActivationOsTaskRef");
+            activationTaskRef.ReferenceType = ReferenceTypeEnum.Definition;
+            activationTaskRef.ValueReference.TargetType = "CONTAINER";
+            activationTaskRef.ValueReference.TargetObject = osTask;
 
             return usedOsActivation;
         }

@@ -13,9 +13,9 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
         private readonly IParameters<string> references;
         private readonly List<string> requiredReferences;
 
-        public SynchronizedReferenceList(IParameters<string> containerList)
+        public SynchronizedReferenceList(IParameters<string> referenceList)
         {
-            references = containerList;
+            references = referenceList;
             requiredReferences = new List<string>();
         }
 

@@ -278,8 +278,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                 if (checkElementLink)
                 {
                     property = interfaceType.Type.GetProperty("LibraryElementLink");
-                    var intf1 = (IBaseOfInterface)property.GetValue(port.Interface, null);
-                    var intf2 = interfaceType.InterfaceType as IBaseOfInterface;
+                    var portLibraryInterface = (IBaseOfInterface)property.GetValue(port.Interface, null);
+                    var expectedLibraryInterface = interfaceType.InterfaceType as IBaseOfInterface;
 
                     // For mode switch and calibration interfaces, the library link must match by
                     // name and also be the same reference. For the other kinds a matching name is
@@ -287,11 +287,11 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                     // match.
                     if (interfaceType.Type == typeof(IModeSwitchInterfaceValue) || interfaceType.Type == typeof(ICalPrmInterfaceValue))
                     {
-                        returnValue = intf1 != null && intf2 != null && intf1.Name == intf2.Name && intf1 == intf2;
+                        returnValue = portLibraryInterface != null && expectedLibraryInterface != null && portLibraryInterface.Name == expectedLibraryInterface.Name && portLibraryInterface == expectedLibraryInterface;
                     }
                     else
                     {
-                        returnValue = intf1 != null && intf2 != null && intf1.Name == intf2.Name;
+                        returnValue = portLibraryInterface != null && expectedLibraryInterface != null && portLibraryInterface.Name == expectedLibraryInterface.Name;
                     }
 
                     if (returnValue)
@@ -407,17 +407,17 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
             if (implementation != null)
             {
                 IImplementationValues implementations = implementation.Parent as IImplementationValues;
-                IInternalBehaviorValue interalBehavior = null;
+                IInternalBehaviorValue internalBehavior = null;
                 IInternalBehaviorValues internalBehaviors = null;
 
                 if (implementations != null)
                 {
-                    interalBehavior = implementations.Parent as IInternalBehaviorValue;
+                    internalBehavior = implementations.Parent as IInternalBehaviorValue;
                 }
 
-                if (interalBehavior != null)
+                if (internalBehavior != null)
                 {
-                    internalBehaviors = interalBehavior.Parent as IInternalBehaviorValues;
+                    internalBehaviors = internalBehavior.Parent as IInternalBehaviorValues;
                 }
 
                 if (internalBehaviors != null)
@@ -511,16 +511,16 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
             var moduleConfigs = moduleConfiguration.Parent is IModuleConfigurations
                                     ? (IModuleConfigurations)moduleConfiguration.Parent
                                     : null;
-            var ecuConfigs = moduleConfigs != null && moduleConfigs.Parent is IEcuConfiguration
+            var ecuConfiguration = moduleConfigs != null && moduleConfigs.Parent is IEcuConfiguration
                                  ? (IEcuConfiguration)moduleConfigs.Parent
                                  : null;
 
-            if (ecuConfigs == null)
+            if (ecuConfiguration == null)
             {
                 return null;
             }
 
-            return ecuConfigs.EcuSWComposition;
+            return ecuConfiguration.EcuSWComposition;
         }
 
         /// <summary>
@@ -825,11 +825,11 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
         /// <summary>
         /// Searches for a runnable of the <see cref="IModuleConfiguration"/> of a <see cref="IModuleConfigurations"/> which is mapped to an OS task.
         /// </summary>
-        public static IEnumerable<IRunnableValue> SearchRunnablesMappedToTask(IEcuConfiguration ecuConfiguration, ISubContainer osTAsk)
+        public static IEnumerable<IRunnableValue> SearchRunnablesMappedToTask(IEcuConfiguration ecuConfiguration, ISubContainer osTask)
         {
             // A null task yields an empty sequence. The iterator is lazy, so nothing else in the
             // method runs until the caller enumerates it.
-            if (osTAsk == null)
+            if (osTask == null)
             {
                 yield break;
             }
@@ -838,8 +838,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
             IModuleConfiguration rteModuleConfiguration = ecuConfiguration.ModuleConfigurations.Elements.OfType<IModuleConfiguration>().FirstOrDefault(m => m.DefinitionReference.EndsWith("/Rte", StringComparison.InvariantCulture));
             if (rteModuleConfiguration != null)
             {
-                var rteRunnableEntityMapping = rteModuleConfiguration.SubContainers.Elements.Where(a => a.DefinitionReference.EndsWith("SwComponentInstance", StringComparison.InvariantCulture));
-                foreach (var swComponentInstance in rteRunnableEntityMapping)
+                var swComponentInstances = rteModuleConfiguration.SubContainers.Elements.Where(a => a.DefinitionReference.EndsWith("SwComponentInstance", StringComparison.InvariantCulture));
+                foreach (var swComponentInstance in swComponentInstances)
                 {
                     foreach (var runnableEntityMapping in swComponentInstance.SubContainers.Elements.Where(a => a.DefinitionReference.EndsWith("RunnableEntityMapping", StringComparison.InvariantCulture)))
                     {
@@ -847,7 +847,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                         // Tasks are compared by reference here. This differs from the UUID
                         // comparisons used elsewhere, so a different wrapper for the same task is
                         // not matched.
-                        if (mappedToTaskRef == null || mappedToTaskRef.Target != osTAsk)
+                        if (mappedToTaskRef == null || mappedToTaskRef.Target != osTask)
                         {
                             continue;
                         }
@@ -875,7 +875,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                 foreach (var mainFunctionMapping in mainFunctionMappings)
                 {
                     var schMMappedToTask = mainFunctionMapping.ReferenceValues.Elements.FirstOrDefault(r => r.DefinitionReference.EndsWith("SchMMappedToTask", StringComparison.InvariantCulture));
-                    if (schMMappedToTask == null || schMMappedToTask.Target != osTAsk)
+                    if (schMMappedToTask == null || schMMappedToTask.Target != osTask)
                     {
                         continue;
                     }
