@@ -29,9 +29,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
                 container = containers.AddNew(name);
             }
 
-            TContainer ret = container;
-            requiredContainers.Add(ret);
-            return ret;
+            requiredContainers.Add(container);
+            return container;
         }
 
         public TContainer CreateOrGetContainer(string name, Func<TContainer, bool> comparer)
@@ -44,9 +43,8 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
                 container = containers.AddNew(name);
             }
 
-            TContainer ret = container;
-            requiredContainers.Add(ret);
-            return ret;
+            requiredContainers.Add(container);
+            return container;
         }
 
         public void Dispose()

@@ -40,7 +40,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase
             {
                 // The index only advances when the item is kept, because RemoveAt shifts the
                 // following items down.
-                if (requiredReferences.Contains((string)references[i]))
+                if (requiredReferences.Contains(references[i]))
                 {
                     ++i;
                     continue;

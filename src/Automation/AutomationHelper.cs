@@ -26,8 +26,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                 // get Type of SystemDesk application
                 Type type = Type.GetTypeFromProgID("SystemDesk.Application.3.2");
                 // instantiate an object of the SDApplication and return the interface of the object
-                IApplication newApplication = (IApplication)Activator.CreateInstance(type);
-                return newApplication;
+                return (IApplication)Activator.CreateInstance(type);
             }
             catch (Exception error)
             {
@@ -1089,7 +1088,7 @@ namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
                 // QualifiedName and FullPath are read through reflection on the internal entity.
                 // If either property is missing, or the element is not an internal automation
                 // object, the result is null. A null QualifiedName value throws on GetType.
-                PropertyInfo qualifiedName = ((object)internalElement.Entity).GetType().GetProperty("QualifiedName");
+                PropertyInfo qualifiedName = internalElement.Entity.GetType().GetProperty("QualifiedName");
                 if (qualifiedName != null)
                 {
                     object qualifiedPath = qualifiedName.GetValue(internalElement.Entity, null);
