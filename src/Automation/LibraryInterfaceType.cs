@@ -3,7 +3,7 @@ using System;
 namespace torneTec.SystemDesk.Libraries.BSWPluginBase.Automation
 {
     /// <summary>
-    /// //Stores the type of an interface and its library implementation type
+    /// Stores the type of an interface and its library implementation type
     /// </summary>
     public class LibraryInterfaceType
     {
